@@ -16,11 +16,11 @@ class main
     {
         var path1 = Assembly.GetEntryAssembly().Location;
         var path2 = Path.GetDirectoryName(path1);
-        var path3 = path2 + @"\dat\何か.exe";
+        var path3 = Path.Combine(path2, "dat", "何か.exe");
 
         try
         {
-            var files = Directory.GetFiles(path2 + @"\dat");
+            var files = Directory.GetFiles(Path.Combine(path2, "dat"));
             foreach (var i in files)
             {
                 if (Path.GetExtension(i).ToLower() == ".exe")

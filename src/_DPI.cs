@@ -14,18 +14,18 @@ class main
 
     static void Main()
     {
-        var path1 = Assembly.GetEntryAssembly().Location;
-        var path2 = Path.GetDirectoryName(path1);
-        var path3 = Path.Combine(path2, "dat", "何か.exe");
+        var launcherPath = Assembly.GetEntryAssembly().Location;
+        var launcherDir = Path.GetDirectoryName(launcherPath);
+        var targetPath = Path.Combine(launcherDir, "dat", "何か.exe");
 
         try
         {
-            var files = Directory.GetFiles(Path.Combine(path2, "dat"));
-            foreach (var i in files)
+            var files = Directory.GetFiles(Path.Combine(launcherDir, "dat"));
+            foreach (var file in files)
             {
-                if (Path.GetExtension(i).ToLower() == ".exe")
+                if (Path.GetExtension(file).ToLower() == ".exe")
                 {
-                    path3 = i;
+                    targetPath = file;
                     break;
                 }
             }
@@ -46,7 +46,7 @@ class main
             {
                 key = Registry.CurrentUser.CreateSubKey(keyName);
             }
-            key.SetValue(path3, "~ HIGHDPIAWARE");
+            key.SetValue(targetPath, "~ HIGHDPIAWARE");
             key.Close();
         }
         catch (Exception e)
@@ -59,12 +59,12 @@ class main
         Process p;
         try
         {
-            p = Process.Start(path3);
+            p = Process.Start(targetPath);
             p.WaitForExit();
         }
         catch(Exception e)
         {
-            Err("'"+path3+"' が見つかりませんでした。");
+            Err("'"+targetPath+"' が見つかりませんでした。");
             return;
         }
 
@@ -72,7 +72,7 @@ class main
         try
         {
             var key = Registry.CurrentUser.OpenSubKey(keyName, true);
-            key.DeleteValue(path3, false);
+            key.DeleteValue(targetPath, false);
             key.Close();
         }
         catch (Exception e)

@@ -62,7 +62,7 @@ class main
             p = Process.Start(targetPath);
             p.WaitForExit();
         }
-        catch(Exception e)
+        catch (Exception)
         {
             Err("'"+targetPath+"' が見つかりませんでした。");
             return;
